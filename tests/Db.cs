@@ -1,5 +1,6 @@
 using System;
 using Common;
+using Oracle.DataAccess.Client;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,9 +10,9 @@ namespace Dao.Tests
     /// <summary>Raw SQL on the stand-in, for setting up and checking what the DAOs do.</summary>
     public static class Db
     {
-        public static int Run(string sql) => OracleHelper.ExecuteSql(sql, OracleHelper.Connection);
+        public static int Run(string sql, params OracleParameter[] parms) => OracleHelper.ExecuteSql(sql, OracleHelper.Connection, parms);
 
-        public static object Scalar(string sql) => OracleHelper.ExecuteScalar(sql, OracleHelper.Connection);
+        public static object Scalar(string sql, params OracleParameter[] parms) => OracleHelper.ExecuteScalar(sql, OracleHelper.Connection, parms);
 
         /// <summary>
         /// Creates (anew) the gateway's per-day tables LG_SM_yyyyMMdd and LG_RM_yyyyMMdd for day,
