@@ -133,7 +133,7 @@ namespace Dao
         /// <returns></returns>
         public bool UpdateMobileArea(GwMobileArea o)
         {
-            return OracleHelper.ExecuteSql("update GW_MOBILEAREA set SEGMENT=:SEGMENT,CITY=:CITY,PROVINCE=:PROVINCE,CARD_TYPE=:CARD_TYPE,LAST_UPDATE_TIME=sysdate where ID=:ID", OracleHelper.Connection,
+            return OracleHelper.ExecuteSql("update GW_MOBILEAREA set MOBILE_SEGMENT=:MOBILE_SEGMENT,CITY=:CITY,PROVINCE=:PROVINCE,CARD_TYPE=:CARD_TYPE,LAST_UPDATE_TIME=sysdate where ID=:ID", OracleHelper.Connection,
             new OracleParameter(":ID", o.ID),
             new OracleParameter(":MOBILE_SEGMENT", o.MobileSegment),
             new OracleParameter(":CITY", o.City),
@@ -170,7 +170,7 @@ namespace Dao
         {
             // ID comes from the sequence and LAST_UPDATE_TIME from the database clock. Returns
             // true when a row was inserted.
-            return OracleHelper.ExecuteSql("INSERT INTO GW_MOBILEAREA(ID,SEGMENT,CITY,PROVINCE,CARD_TYPE,LAST_UPDATE_TIME,IS_DELETED) VALUES(GW_MOBILEAREA_ID_SEQ.NEXTVAL,:SEGMENT,:CITY,:PROVINCE,:CARD_TYPE,            sysdate,:IS_DELETED)", OracleHelper.Connection,
+            return OracleHelper.ExecuteSql("INSERT INTO GW_MOBILEAREA(ID,MOBILE_SEGMENT,CITY,PROVINCE,CARD_TYPE,LAST_UPDATE_TIME,IS_DELETED) VALUES(GW_MOBILEAREA_ID_SEQ.NEXTVAL,:MOBILE_SEGMENT,:CITY,:PROVINCE,:CARD_TYPE,            sysdate,:IS_DELETED)", OracleHelper.Connection,
             new OracleParameter(":MOBILE_SEGMENT", item.MobileSegment),
             new OracleParameter(":CITY", item.City),
             new OracleParameter(":PROVINCE", item.Province),
