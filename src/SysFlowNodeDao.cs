@@ -192,10 +192,9 @@ namespace Dao
                 }
                 if (sysFlowNode.UserId != null && sysFlowNode.UserId != "")
                 {
-                    // USER_ID is matched as text. A row matches when the given value occurs
-                    // anywhere in USER_ID with a comma added at each end. For example, a stored
-                    // "3,7" is searched as ",3,7,".
-                    sql.Append(" AND INSTR(','||USER_ID||',', :USER_ID) > 0");
+                    // USER_ID is matched as text, both sides wrapped in commas, so only a whole
+                    // id in the list matches: ",3," is found in ",3,7," but not in ",13,7,".
+                    sql.Append(" AND INSTR(','||USER_ID||',', ','||:USER_ID||',') > 0");
                     parms.Add(new OracleParameter(":USER_ID", sysFlowNode.UserId));
                 }
                 sql.Append(" ORDER BY BUSINESS_TYPE ");
