@@ -181,7 +181,7 @@ namespace Dao
                     OracleParameter param = new OracleParameter(":SpID", OracleDbType.Varchar2);
                     parameterList.Add(param);
                     param.Value = spID;
-                    strSql.Append(" and SP_ID=:SpID");
+                    strSql.Append(" and a.SP_ID=:SpID");
                 }
                 if ((clientID != null) && (clientID != ""))
                 {
@@ -255,7 +255,7 @@ namespace Dao
 
                 // The full result is fetched, with recordcount passed as the row limit, so the
                 // list matches the total counted a moment earlier unless rows change in between.
-                using (OracleDataReader oraReader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(recordcount, "select a.*,b.op_id,b.op_name " + strSql.ToString()).ToString(), OracleHelper.Connection, parameterList.ToArray()))
+                using (OracleDataReader oraReader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(recordcount, "select a.*,b.op_name " + strSql.ToString()).ToString(), OracleHelper.Connection, parameterList.ToArray()))
                 {
                     while (oraReader.Read())
                     {
