@@ -88,11 +88,10 @@ SUM(OP_STATUS2) OP_STATUS2,
 SUM(OP_STATUS3) OP_STATUS3,
 SUM(OP_STATUS4) OP_STATUS4,
 SUM(OP_STATUS5) OP_STATUS5 
-FROM GW_SM_STATIS_V3 WHERE (SP_ID=:SP_ID OR :SP_ID IS NULL) AND (CLIENT_ID=:CLIENT_ID OR :CLIENT_ID IS NULL) AND (AP_ID=:AP_ID OR :AP_ID IS NULL) AND (OP_ID=:OP_ID OR :OP_ID IS NULL)  AND STATIS_TIME BETWEEN :START_TIME AND :END_TIME GROUP BY TO_CHAR(STATIS_TIME,'{0}') {1}{2}{3}{4} ", 
+FROM GW_SM_STATIS_V3 WHERE (SP_ID=:SP_ID OR :SP_ID IS NULL) AND (CLIENT_ID=:CLIENT_ID OR :CLIENT_ID IS NULL) AND (AP_ID=:AP_ID OR :AP_ID IS NULL) AND (OP_ID=:OP_ID OR :OP_ID IS NULL)  AND STATIS_TIME BETWEEN :START_TIME AND :END_TIME {5} GROUP BY TO_CHAR(STATIS_TIME,'{0}') {1}{2}{3}{4} ", 
 (timeExpression ?? "").Replace("'", "''"), ((so & StatisOption.APID) == StatisOption.APID) ? ",AP_ID" : "", ((so & StatisOption.OPID) == StatisOption.OPID) ? ",OP_ID" : "", ((so & StatisOption.ClientID) == StatisOption.ClientID) ? ",CLIENT_ID" : "",
-((so & StatisOption.SpID) == StatisOption.SpID) ? ",SP_ID" : ""));
+((so & StatisOption.SpID) == StatisOption.SpID) ? ",SP_ID" : "", permissionsSQL));
 
-            sqlBuilder.Append(permissionsSQL);
             sqlBuilder.Append(" ORDER BY 1 ASC ");
   
             using (OracleDataReader reader = OracleHelper.ExecuteReader(sqlBuilder.ToString(), OracleHelper.Connection,

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MySqlConnector;
 
 namespace Oracle.DataAccess.Client
@@ -84,7 +85,26 @@ namespace Oracle.DataAccess.Client
         public bool BindByName { get; set; }
         public List<OracleParameter> Parameters { get; } = new List<OracleParameter>();
 
-        public int ExecuteNonQuery() { using (MySqlCommand c = Build()) return c.ExecuteNonQuery(); }
+        public int ExecuteNonQuery()
+        {
+            // Oracle undoes all the work of an anonymous block that fails; MariaDB commits each of
+            // its statements, so outside a transaction the block runs in one of its own.
+            if (Transaction != null || !AnonymousBlock.IsMatch(CommandText))
+                using (MySqlCommand c = Build()) return c.ExecuteNonQuery();
+            using (Transaction = Connection.BeginTransaction())
+            {
+                try
+                {
+                    int n;
+                    using (MySqlCommand c = Build()) n = c.ExecuteNonQuery();
+                    Transaction.Commit();
+                    return n;
+                }
+                finally { Transaction = null; }
+            }
+        }
+
+        private static readonly Regex AnonymousBlock = new Regex(@"^\s*(BEGIN|DECLARE)\b", RegexOptions.IgnoreCase);
 
         public object ExecuteScalar() { using (MySqlCommand c = Build()) return c.ExecuteScalar(); }
 
