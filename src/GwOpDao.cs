@@ -251,7 +251,7 @@ namespace Dao
             o.LocalPort = orw.GetInt("LOCAL_PORT", 0);
             o.ClassName = orw.GetString("CLASS_NAME", "");
             o.ExtParams = orw.GetString("EXT_PARAMS", "");
-            o.UserName = orw.GetString("USER_NAME", "");
+            o.DllPath = orw.GetString("DLL_PATH", "");
             o.OpStatus = orw.GetInt("OP_STATUS", 0);
             o.OpError = orw.GetInt("OP_ERROR", 0);
             o.Remark = orw.GetString("REMARK", "");

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Model;
+using Oracle.DataAccess.Client;
 using Xunit;
 
 namespace Dao.Tests
@@ -27,6 +30,7 @@ namespace Dao.Tests
             Assert.True(dao.Update(op));
             Assert.Equal("mobile renamed", dao.GetOP(1).OpName);
             Assert.Equal(30, dao.GetOP(1).Threshold);
+            Assert.Equal("cmpp.dll", dao.GetOP(1).DllPath);
 
             int count;
             List<GwOp> page = dao.LoadInfoList("", "o", "", out count, 1, 2);
@@ -35,6 +39,74 @@ namespace Dao.Tests
 
             Assert.True(dao.Delete(1));
             Assert.Equal(0, dao.GetOP(1).OpID);
+        }
+
+        private static int[] Ids(List<GwOp> ops) => ops.Select(o => o.OpID).ToArray();
+
+        private static object Prop(object o, string name) => o.GetType().GetProperty(name).GetValue(o);
+
+        [Fact]
+        public void StatusCodesFilterTheLists()
+        {
+            // (OP_STATUS, OP_ERROR) of channels 1..4; channel 5 keeps a NULL status.
+            int[,] states = { { 0, 0 }, { 1, 0 }, { 0, 5 }, { 1, 5 } };
+            for (int id = 1; id <= 5; id++)
+                Assert.True(dao.Add(Op(id, "op " + id)));
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.True(dao.UpdateOpStatus(i + 1, states[i, 0]));
+                Db.Run("UPDATE GW_OP SET OP_ERROR=:E WHERE OP_ID=:ID", new OracleParameter(":E", states[i, 1]), new OracleParameter(":ID", i + 1));
+            }
+            Assert.False(dao.UpdateOpStatus(9, 1));
+            Assert.Equal(1, dao.GetOP(2).OpStatus);
+
+            int count;
+            Assert.Equal(new[] { 1 }, Ids(dao.LoadInfoList("", "", 0, 10, 1, out count)));
+            Assert.Equal(new[] { 2 }, Ids(dao.LoadInfoList("", "", 1, 10, 1, out count)));
+            Assert.Equal(new[] { 3 }, Ids(dao.LoadInfoList("", "", 3, 10, 1, out count)));
+            Assert.Equal(new[] { 4 }, Ids(dao.LoadInfoList("", "", 5, 10, 1, out count)));
+            Assert.Equal(new[] { 2, 4, 5 }, Ids(dao.LoadInfoList("", "", -1, 10, 1, out count)));
+            Assert.Equal(3, count);
+            Assert.Equal(new[] { 5 }, Ids(dao.LoadInfoList("", "op", 2, 2, 3, out count)));
+            Assert.Equal(5, count);
+            Assert.Equal(new[] { 3 }, Ids(dao.LoadInfoList("3", "op", 3, 10, 1, out count)));
+
+            Assert.Equal(new[] { 1, 3 }, Ids(dao.LoadInfoListStop("", "", -1, 10, 1, out count)));
+            Assert.Equal(new[] { 4 }, Ids(dao.LoadInfoListStop("", "op", 5, 10, 1, out count)));
+            Assert.Equal(1, count);
+        }
+
+        [Fact]
+        public void ExistenceChecksAndAlarmSetting()
+        {
+            dao.Add(Op(1, "mobile one"));
+            dao.Add(Op(2, "unicom two"));
+
+            Assert.True(dao.IsIDExists(1));
+            Assert.False(dao.IsIDExists(3));
+            Assert.True(dao.IsIDExists(0));
+            Assert.True(dao.IsNameEixsts("mobile one", 2));
+            Assert.False(dao.IsNameEixsts("mobile one", 1));
+            Assert.True(dao.IsNameEixsts("", 1));
+
+            Assert.True(dao.UpdateAlarmSetting(2, "{\"rate\":5}"));
+            Assert.Equal("{\"rate\":5}", dao.GetAlarmSetting(2));
+            Assert.Null(dao.GetAlarmSetting(1));
+            Assert.False(dao.UpdateAlarmSetting(3, "x"));
+        }
+
+        [Fact]
+        public void RateListZeroesRatesOlderThan30Seconds()
+        {
+            dao.Add(Op(1, "fresh"));
+            dao.Add(Op(2, "stale"));
+            Db.Run("UPDATE GW_OP SET CURRENT_RATE=120, UPDATE_TIME=:T, REMARK='ok' WHERE OP_ID=1", new OracleParameter(":T", DateTime.Now.AddSeconds(-10)));
+            Db.Run("UPDATE GW_OP SET CURRENT_RATE=80, UPDATE_TIME=:T WHERE OP_ID=2", new OracleParameter(":T", DateTime.Now.AddMinutes(-5)));
+
+            List<object> rates = dao.GetOpRateList();
+            Assert.Equal(new object[] { 1, 2 }, rates.Select(r => Prop(r, "OP_ID")));
+            Assert.Equal(new object[] { 120, 0 }, rates.Select(r => Prop(r, "CURRENT_RATE")));
+            Assert.Equal("ok", Prop(rates[0], "REMARK"));
         }
     }
 }
