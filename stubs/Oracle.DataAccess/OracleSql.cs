@@ -23,8 +23,8 @@ namespace Oracle.DataAccess.Client
                 "(${a} - INTERVAL (${n})*86400e0 SECOND)"),
             // wm_concat joins the group's values with commas in the order the rows reach it.
             (new Regex(@"\bwm_concat\s*\((?<x>[^()]*)\)", RegexOptions.IgnoreCase), "GROUP_CONCAT(${x} ORDER BY ROWNUM())"),
-            // KEY is a reserved word in MariaDB but a plain name in Oracle.
-            (new Regex(@"(?<!\b(?:PRIMARY|FOREIGN|UNIQUE)\s+)(?<![\w`""])\bKEY\b(?![\w`""])", RegexOptions.IgnoreCase), "`KEY`"),
+            // KEY is a reserved word in MariaDB but a plain name in Oracle; a :KEY placeholder stays.
+            (new Regex(@"(?<!\b(?:PRIMARY|FOREIGN|UNIQUE)\s+)(?<![\w`"":])(?<!:\s+)\bKEY\b(?![\w`""])", RegexOptions.IgnoreCase), "`KEY`"),
             // Oracle reads the ideographic space as white space.
             (new Regex("\u3000"), " "),
         };
