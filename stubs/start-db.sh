@@ -4,6 +4,7 @@
 # db/schema.sql and stubs/compat.sql into it. Running it again while the server runs is harmless;
 # the schema is loaded only when the database is new (remove the data folder to start afresh).
 set -e
+export PATH="$PATH:/usr/sbin"
 cd "$(dirname "$0")/.."
 DATA=${GW_DB_DATA:-/tmp/backend-db}
 PORT=${GW_DB_PORT:-3307}
