@@ -16,7 +16,7 @@ namespace Dao.Tests
 
         private static int Count(string sql, params OracleParameter[] parms) => Convert.ToInt32(Db.Scalar(sql, parms));
 
-        private static int Events() => Count("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE ASSIGNED_TO='WBSVC' AND EVENT_TYPE='BLACKPOOLMOBILE' AND HANDLE_FLAG=0");
+        private static int Events() => Count("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE ASSIGNED_TO=:A AND EVENT_TYPE=:T AND HANDLE_FLAG=0", new OracleParameter(":A", "WBSVC"), new OracleParameter(":T", "BLACKPOOLMOBILE"));
 
         private int AddPool(string name)
         {
@@ -54,7 +54,7 @@ namespace Dao.Tests
             Assert.False(dao.Update(new GwBlackPool { PoolID = 999, PoolName = "x" }));
             Assert.Equal(0, dao.GetGwBlackPool(-1).PoolID);
 
-            Db.Run("INSERT INTO GW_OP(OP_ID,BLACKPOOL_ID) VALUES(1,:P)", new OracleParameter(":P", b));
+            Db.Run("INSERT INTO GW_OP(OP_ID,BLACKPOOL_ID) VALUES(:ID,:P)", new OracleParameter(":ID", 1), new OracleParameter(":P", b));
             Assert.True(dao.IsGwOpPortExits(b));
             Assert.False(dao.IsGwOpPortExits(a));
 
@@ -69,7 +69,7 @@ namespace Dao.Tests
             int a = AddPool("vip");
             int b = AddPool("complaints");
             AddPool("vip old");
-            Db.Run("INSERT INTO GW_BLACKPOOL(POOL_ID,POOL_NAME) VALUES(0,'default')");
+            Db.Run("INSERT INTO GW_BLACKPOOL(POOL_ID,POOL_NAME) VALUES(0,:N)", new OracleParameter(":N", "default"));
             Assert.Equal(3, dao.Import(Numbers(a, "13900000001", "13900000002", "13900000003")));
             dao.Import(Numbers(b, "13800000001"));
 
@@ -109,7 +109,7 @@ namespace Dao.Tests
             Assert.True(dao.AddMobile(a, "13800000003"));
             Assert.False(dao.IsPortExits(a, "13800000003"));
             Assert.Equal(3, Events());
-            DateTime added = (DateTime)Db.Scalar("SELECT MODIFY_TIME FROM GW_BLACKPOOL_MOBILE WHERE MOBILE='13800000003'");
+            DateTime added = (DateTime)Db.Scalar("SELECT MODIFY_TIME FROM GW_BLACKPOOL_MOBILE WHERE MOBILE=:M", new OracleParameter(":M", "13800000003"));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE EVENT_TIME=:T", new OracleParameter(":T", added)));
 
             Assert.True(dao.DeleteMobile(a, "13800000001"));

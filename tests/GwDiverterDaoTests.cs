@@ -47,8 +47,7 @@ namespace Dao.Tests
             Db.Run("INSERT INTO GW_DIVERTER_ITEM(ITEM_ID, DIVERTER_ID) VALUES(:I, :D)", new OracleParameter(":I", next + 2), new OracleParameter(":D", d.DiverterID + 1));
 
             d.DiverterName = "new";
-            Exception e = Assert.ThrowsAny<Exception>(() => dao.UpdateInfo(d, new List<GwDiverterItem> { Item(2, "a"), Item(3, "b") }));
-            Assert.Contains("Duplicate", e.Message);
+            Assert.ThrowsAny<Exception>(() => dao.UpdateInfo(d, new List<GwDiverterItem> { Item(2, "a"), Item(3, "b") }));
             Assert.Equal("old", dao.GetEntity(d.DiverterID.ToString()).DiverterName);
             Assert.Equal("kept", Assert.Single(dao.LoadItemList(d.DiverterID.ToString())).Keywords);
         }

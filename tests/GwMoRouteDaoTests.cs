@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Model;
+using Oracle.DataAccess.Client;
 using Xunit;
 
 namespace Dao.Tests
@@ -33,7 +34,7 @@ namespace Dao.Tests
             Assert.False(dao.Delete(r.RouteID));
 
             Assert.True(dao.LoadRefresh());
-            Assert.Equal(1, System.Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE ASSIGNED_TO='SMEXC' AND EVENT_TYPE='MO' AND HANDLE_FLAG=0")));
+            Assert.Equal(1, System.Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE ASSIGNED_TO=:A AND EVENT_TYPE=:T AND HANDLE_FLAG=0", new OracleParameter(":A", "SMEXC"), new OracleParameter(":T", "MO"))));
         }
 
         [Fact]

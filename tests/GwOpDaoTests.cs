@@ -100,8 +100,8 @@ namespace Dao.Tests
         {
             dao.Add(Op(1, "fresh"));
             dao.Add(Op(2, "stale"));
-            Db.Run("UPDATE GW_OP SET CURRENT_RATE=120, UPDATE_TIME=:T, REMARK='ok' WHERE OP_ID=1", new OracleParameter(":T", DateTime.Now.AddSeconds(-10)));
-            Db.Run("UPDATE GW_OP SET CURRENT_RATE=80, UPDATE_TIME=:T WHERE OP_ID=2", new OracleParameter(":T", DateTime.Now.AddMinutes(-5)));
+            Db.Run("UPDATE GW_OP SET CURRENT_RATE=:R, UPDATE_TIME=:T, REMARK=:M WHERE OP_ID=:ID", new OracleParameter(":R", 120), new OracleParameter(":T", DateTime.Now.AddSeconds(-10)), new OracleParameter(":M", "ok"), new OracleParameter(":ID", 1));
+            Db.Run("UPDATE GW_OP SET CURRENT_RATE=:R, UPDATE_TIME=:T WHERE OP_ID=:ID", new OracleParameter(":R", 80), new OracleParameter(":T", DateTime.Now.AddMinutes(-5)), new OracleParameter(":ID", 2));
 
             List<object> rates = dao.GetOpRateList();
             Assert.Equal(new object[] { 1, 2 }, rates.Select(r => Prop(r, "OP_ID")));

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Oracle.DataAccess.Client;
 using Xunit;
@@ -18,7 +19,7 @@ namespace Dao.Tests
 
             RptCode c = dao.GetRptCode("MK:0001");
             Assert.Equal(("DELIVRD", "ok"), (c.NewCode, c.Remark));
-            Assert.NotEqual(default, c.CreateTime);
+            Assert.True(Math.Abs((DateTime.Now - c.CreateTime).TotalMinutes) < 1);
             Assert.Null(dao.GetRptCode("MK:0009"));
 
             Assert.True(dao.UpdateCode(new RptCode { OldCode = "MK:0001", NewCode = "EXPIRED", Remark = "late" }));

@@ -10,7 +10,7 @@ namespace Dao.Tests
         public GwSettingDaoTests()
         {
             Db.Clear("GW_SETTING");
-            Db.Run("INSERT INTO GW_SETTING(SETTING_ID, VERSION) VALUES(1, :V)", new OracleParameter(":V", "3.1"));
+            Db.Run("INSERT INTO GW_SETTING(SETTING_ID, VERSION) VALUES(:ID, :V)", new OracleParameter(":ID", 1), new OracleParameter(":V", "3.1"));
         }
 
         [Fact]

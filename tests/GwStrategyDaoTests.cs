@@ -44,7 +44,7 @@ namespace Dao.Tests
             Insert("politics");
 
             int count;
-            Assert.Equal(3, dao.LoadInfoList("", "", out count, 2, 1).Count + dao.LoadInfoList("", "", out count, 2, 2).Count);
+            Assert.Equal(3, dao.LoadInfoList("", "", out count, 2, 1).Concat(dao.LoadInfoList("", "", out count, 2, 2)).Select(s => s.StrategyName).Distinct().Count());
             Assert.Equal(3, count);
             Assert.Equal(new[] { "ad filter", "bad words" }, dao.LoadInfoList("", "ad", out count, 10, 1).Select(s => s.StrategyName).OrderBy(n => n));
             Assert.Equal(2, count);

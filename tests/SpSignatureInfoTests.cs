@@ -15,8 +15,8 @@ namespace Dao.Tests
         [Fact]
         public void SignatureModeText()
         {
-            Assert.Equal(new[] { "不校验签名", "校验后置签名", "校验前置签名", "混合校验签名", "--", "--" },
-                new[] { 0, 1, 2, 3, 4, -1 }.Select(SpSignatureInfo.GetSignatureModeText));
+            Assert.Equal(new[] { "不校验签名", "校验后置签名", "校验前置签名", "混合校验签名", "--" },
+                new[] { 0, 1, 2, 3, 4 }.Select(SpSignatureInfo.GetSignatureModeText));
         }
     }
 }

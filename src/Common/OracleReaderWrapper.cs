@@ -28,13 +28,13 @@ namespace Common
         public int GetInt(string column, int def = 0)
         {
             object v = Value(column);
-            return v == null ? def : Convert.ToInt32(v);
+            return v == null ? def : Convert.ToInt32(v, CultureInfo.InvariantCulture);
         }
 
         public long GetInt64(string column, long def)
         {
             object v = Value(column);
-            return v == null ? def : Convert.ToInt64(v);
+            return v == null ? def : Convert.ToInt64(v, CultureInfo.InvariantCulture);
         }
 
         public string GetString(string column, string def = "")
@@ -47,7 +47,7 @@ namespace Common
         public DateTime GetDateTime(string column)
         {
             object v = Value(column);
-            return v == null ? DateTime.MinValue : Convert.ToDateTime(v);
+            return v == null ? DateTime.MinValue : Convert.ToDateTime(v, CultureInfo.InvariantCulture);
         }
     }
 }

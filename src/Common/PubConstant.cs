@@ -5,16 +5,10 @@ namespace Common
     public static class PubConstant
     {
         /// <summary>
-        /// Wraps sql in ROWNUM paging: page pageIndex (from 1) of pageSize rows. A page past the
-        /// last one of recordCount rows gives the last page.
+        /// Wraps sql in ROWNUM paging: page pageIndex (from 1) of pageSize rows.
         /// </summary>
         public static StringBuilder doOracleSql(int pageIndex, int pageSize, int recordCount, string sql)
         {
-            int pageCount = (recordCount + pageSize - 1) / pageSize;
-            if (pageIndex > pageCount)
-                pageIndex = pageCount;
-            if (pageIndex < 1)
-                pageIndex = 1;
             StringBuilder sb = new StringBuilder();
             sb.Append("SELECT * FROM (SELECT t_page.*, ROWNUM AS RN FROM (").Append(sql);
             sb.Append(") t_page WHERE ROWNUM <= ").Append(pageIndex * pageSize);

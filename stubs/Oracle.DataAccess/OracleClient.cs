@@ -14,7 +14,7 @@ namespace Oracle.DataAccess.Client
 {
     public enum OracleDbType { Int32, Varchar2, NVarchar2, Date, TimeStamp, Clob }
 
-    public enum OracleBulkCopyOptions { Default = 0, UseInternalTransaction = 1 }
+    public enum OracleBulkCopyOptions { UseInternalTransaction = 1 }
 
     public class OracleParameter
     {
@@ -40,7 +40,7 @@ namespace Oracle.DataAccess.Client
                 case Client.OracleDbType.Int32: return Convert.ToInt32(Value);
                 case Client.OracleDbType.Date:
                 case Client.OracleDbType.TimeStamp: return Convert.ToDateTime(Value);
-                case null: return Value is Enum ? Convert.ToInt64(Value) : Value;
+                case null: return Value;
                 default: return Convert.ToString(Value);
             }
         }
@@ -52,7 +52,6 @@ namespace Oracle.DataAccess.Client
 
         public OracleConnection(string connectionString) { Inner = new MySqlConnection(connectionString); }
 
-        public ConnectionState State => Inner.State;
         public void Open() => Inner.Open();
         public void Close() => Inner.Close();
         public void Dispose() => Inner.Dispose();
@@ -70,7 +69,7 @@ namespace Oracle.DataAccess.Client
         public void Dispose() => Inner.Dispose();
     }
 
-    public class OracleCommand : IDisposable
+    public class OracleCommand
     {
         public OracleCommand(string commandText, OracleConnection connection)
         {
@@ -109,8 +108,6 @@ namespace Oracle.DataAccess.Client
         public object ExecuteScalar() { using (MySqlCommand c = Build()) return c.ExecuteScalar(); }
 
         public OracleDataReader ExecuteReader(CommandBehavior behavior) => new OracleDataReader(Build().ExecuteReader(behavior));
-
-        public void Dispose() { }
 
         private MySqlCommand Build()
         {

@@ -8,13 +8,13 @@ namespace Oracle.DataAccess.Client
 {
     internal static class OracleSql
     {
-        private const string DateName = @"(?:\bSYSDATE\b|\b[\w.]*(?:_TIME|_DATE)\b)";
+        private const string DateName = @"(?:\bSYSDATE\b|(?<!:\s*)\b[\w.]*(?:_TIME|_DATE)\b)";
 
         private static readonly (Regex, string)[] Rewrites =
         {
             // START WITH ... CONNECT BY PRIOR parent = child: the row and all its descendants.
             (new Regex(@"\bSELECT\s+(?<cols>[\w.,\s]+?)\s+FROM\s+(?<t>\w+)\s+START\s+WITH\s+(?<cond>.+?)\s+CONNECT\s+BY\s+PRIOR\s+(?<p>\w+)\s*=\s*(?<c>\w+)", RegexOptions.IgnoreCase),
-                "SELECT ${cols} FROM (WITH RECURSIVE tree AS (SELECT * FROM ${t} WHERE ${cond} UNION ALL SELECT x.* FROM ${t} x JOIN tree ON x.${c} = tree.${p}) SELECT * FROM tree) tree"),
+                "SELECT ${cols} FROM (WITH RECURSIVE tree AS (SELECT * FROM ${t} WHERE ${cond} UNION SELECT x.* FROM ${t} x JOIN tree ON x.${c} = tree.${p}) SELECT * FROM tree) tree"),
             // DATE - DATE counts in days.
             (new Regex($@"(?<a>{DateName})\s*-\s*(?<b>{DateName})", RegexOptions.IgnoreCase),
                 "(TIMESTAMPDIFF(SECOND, ${b}, ${a})/86400e0)"),
