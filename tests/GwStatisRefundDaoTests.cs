@@ -59,7 +59,7 @@ namespace Dao.Tests
             Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM GW_SM_STATIS_V3 WHERE AP_REFUND=:R", new OracleParameter(":R", 130))));
             Assert.Equal(0, dao.GetMothStatisData("SP2", Month, Month.AddMonths(1)).Rows.Cast<DataRow>().Count(x => x["AP_REFUND"] != DBNull.Value));
 
-            DataTable log = OracleHelperTable("SELECT SP_ID,AMOUNT,OPERATOR_ID,FLAG,REMARK,PAYMENT_TYPE,OCCUR_TIME FROM GW_CHARGE_LOG");
+            DataTable log = Common.OracleHelper.Execute("SELECT SP_ID,AMOUNT,OPERATOR_ID,FLAG,REMARK,PAYMENT_TYPE,OCCUR_TIME FROM GW_CHARGE_LOG", Common.OracleHelper.Connection);
             DataRow row = Assert.Single(log.Rows.Cast<DataRow>());
             Assert.Equal(("SP1", 5000, "admin", 0, 0), ((string)row["SP_ID"], Convert.ToInt32(row["AMOUNT"]), (string)row["OPERATOR_ID"], Convert.ToInt32(row["FLAG"]), Convert.ToInt32(row["PAYMENT_TYPE"])));
             Assert.Equal("返还条数：100，返还价格：0.05(元/条)，返还时间：2024年03月", row["REMARK"]);
@@ -76,7 +76,5 @@ namespace Dao.Tests
             Assert.ThrowsAny<Exception>(() => dao.RetiredUpdate("SP1", Month, Month.AddMonths(1), 30, 100, 50, "admin"));
             Assert.Equal(DBNull.Value, dao.GetMothStatisData("SP1", Month, Month.AddMonths(1)).Rows[0]["AP_REFUND"]);
         }
-
-        private static DataTable OracleHelperTable(string sql) => Common.OracleHelper.Execute(sql, Common.OracleHelper.Connection);
     }
 }

@@ -88,18 +88,13 @@ namespace Oracle.DataAccess.Client
         {
             // Oracle undoes all the work of an anonymous block that fails; MariaDB commits each of
             // its statements, so outside a transaction the block runs in one of its own.
-            if (Transaction != null || !AnonymousBlock.IsMatch(CommandText))
-                using (MySqlCommand c = Build()) return c.ExecuteNonQuery();
-            using (Transaction = Connection.BeginTransaction())
+            MySqlTransaction own = Transaction == null && AnonymousBlock.IsMatch(CommandText) ? Connection.Inner.BeginTransaction() : null;
+            using (own)
+            using (MySqlCommand c = Build(own))
             {
-                try
-                {
-                    int n;
-                    using (MySqlCommand c = Build()) n = c.ExecuteNonQuery();
-                    Transaction.Commit();
-                    return n;
-                }
-                finally { Transaction = null; }
+                int n = c.ExecuteNonQuery();
+                own?.Commit();
+                return n;
             }
         }
 
@@ -109,10 +104,10 @@ namespace Oracle.DataAccess.Client
 
         public OracleDataReader ExecuteReader(CommandBehavior behavior) => new OracleDataReader(Build().ExecuteReader(behavior));
 
-        private MySqlCommand Build()
+        private MySqlCommand Build(MySqlTransaction transaction = null)
         {
             List<string> names = new List<string>();
-            MySqlCommand c = new MySqlCommand(OracleSql.Translate(CommandText, names), Connection.Inner, Transaction?.Inner);
+            MySqlCommand c = new MySqlCommand(OracleSql.Translate(CommandText, names), Connection.Inner, transaction ?? Transaction?.Inner);
             for (int i = 0; i < names.Count; i++)
             {
                 OracleParameter p = BindByName ? Parameters.FirstOrDefault(x => x.Key == names[i]) : Parameters.ElementAtOrDefault(i);

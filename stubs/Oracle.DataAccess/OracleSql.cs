@@ -24,7 +24,7 @@ namespace Oracle.DataAccess.Client
             // wm_concat joins the group's values with commas in the order the rows reach it.
             (new Regex(@"\bwm_concat\s*\((?<x>[^()]*)\)", RegexOptions.IgnoreCase), "GROUP_CONCAT(${x} ORDER BY ROWNUM())"),
             // KEY is a reserved word in MariaDB but a plain name in Oracle; a :KEY placeholder stays.
-            (new Regex(@"(?<!\b(?:PRIMARY|FOREIGN|UNIQUE)\s+)(?<![\w`"":])(?<!:\s+)\bKEY\b(?![\w`""])", RegexOptions.IgnoreCase), "`KEY`"),
+            (new Regex(@"(?<!:\s*)\bKEY\b", RegexOptions.IgnoreCase), "`KEY`"),
             // Oracle reads the ideographic space as white space.
             (new Regex("\u3000"), " "),
         };
