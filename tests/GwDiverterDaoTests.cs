@@ -53,6 +53,18 @@ namespace Dao.Tests
         }
 
         [Fact]
+        public void OverLongItemValueRaisesAndRollsBackTheSave()
+        {
+            GwDiverter d = new GwDiverter { DiverterName = "old", Content = "{}" };
+            dao.UpdateInfo(d, new List<GwDiverterItem> { Item(1, "kept") });
+            GwDiverterItem item = Item(2, "a");
+            item.CMExtNo = new string('9', 51);
+            d.DiverterName = "new";
+            Assert.ThrowsAny<Exception>(() => dao.UpdateInfo(d, new List<GwDiverterItem> { item }));
+            Assert.Equal("old", dao.GetEntity(d.DiverterID.ToString()).DiverterName);
+        }
+
+        [Fact]
         public void AddNewExistsLoadListDelete()
         {
             Assert.True(dao.AddNew(new GwDiverter { DiverterName = "a", Content = "{}" }));

@@ -37,5 +37,15 @@ namespace Dao.Tests
 
             Assert.Equal("slow 1", Assert.Single(GwEventLogDao.Instance.GetOpStatus(" AND GEL.HANDLE_FLAG = 1"))["content"]);
         }
+
+        [Fact]
+        public void NoHandleTimeSortsFirstGoingDownAsInOracle()
+        {
+            DateTime t = new DateTime(2024, 5, 1, 12, 0, 0);
+            Event(1, "OPWARING", "WEB", 1, 0, t);
+            Event(2, "OPWARING", "WEB", 1, 0, t);
+            Db.Run("UPDATE GW_EVENT_LOG SET HANDLE_TIME = NULL WHERE EVENT_ID = :ID", new OracleParameter(":ID", 2));
+            Assert.Equal(new[] { "slow 2", "slow 1" }, GwEventLogDao.Instance.GetOpStatus("").Select(r => r["content"]));
+        }
     }
 }

@@ -65,6 +65,14 @@ namespace Dao.Tests
         }
 
         [Fact]
+        public void OrderIdsDifferingInCaseAreTwoOrders()
+        {
+            Assert.True(dao.Add(Order("ORD-A", "SP1", "C1", 0, Today, 100)));
+            Assert.True(dao.Add(Order("ord-a", "SP1", "C1", 0, Today, 200)));
+            Assert.Equal(200, dao.Get("ord-a").PayAmount);
+        }
+
+        [Fact]
         public void LoadInfoListFiltersPagesAndJoinsAuditorsInAuditOrder()
         {
             dao.Add(Order("O1", "SP10", "C1", 0, Today.AddHours(8)));

@@ -29,6 +29,11 @@ namespace Oracle.DataAccess.Client
             (new Regex("\u3000"), " "),
         };
 
+        // Oracle sorts NULL above every value, MariaDB below it: each term of an ORDER BY list (which
+        // ends at ')', a keyword or the end) that is a plain column name is sorted on IS NULL first.
+        private static readonly Regex OrderBy = new Regex(@"(?<h>\bORDER\s+BY\s)(?<l>(?:[^()]|\([^()]*\))+?)(?=\)|\s+(?:LIMIT|OFFSET|FETCH|FOR|UNION)\b|$)", RegexOptions.IgnoreCase);
+        private static readonly Regex PlainTerm = new Regex(@"(?<=^|,)(?<s>\s*)(?<c>[A-Za-z_][\w.]*)(?<d>\s+(?:ASC|DESC))?(?=\s*(?:,|$))(?![^()]*\))", RegexOptions.IgnoreCase);
+
         private static readonly Regex Placeholder = new Regex(@":\s*(?<n>[A-Za-z_]\w*)");
 
         // Returns the SQL for MySqlConnector with each :NAME placeholder turned into @p0, @p1, ...
@@ -57,6 +62,7 @@ namespace Oracle.DataAccess.Client
         {
             foreach ((Regex re, string to) in Rewrites)
                 text = re.Replace(text, to);
+            text = OrderBy.Replace(text, m => m.Groups["h"].Value + PlainTerm.Replace(m.Groups["l"].Value, "${s}${c} IS NULL${d}, ${c}${d}"));
             return Placeholder.Replace(text, m =>
             {
                 names.Add(m.Groups["n"].Value.ToUpperInvariant());
