@@ -1,5 +1,6 @@
 -- The tables, views and sequences that the DAOs use, in Oracle's DDL (MariaDB's Oracle mode runs it too).
--- The per-day tables LG_SM_yyyyMMdd and LG_RM_yyyyMMdd belong to the gateway and are not here.
+-- The per-day tables LG_SM_yyyyMMdd and LG_RM_yyyyMMdd belong to the gateway and are not here; on the
+-- stand-in, gw_day_tables in stubs/compat.sql makes a day's pair.
 
 CREATE TABLE GW_AP (
     AP_ID NUMBER(10) NOT NULL,
