@@ -41,9 +41,6 @@ namespace Dao
                     sqlStr.Append(" and POOL_NAME like '%'||:POOL_NAME||'%'");
                 }
 
-                sqlStr.Append(" order by POOL_ID DESC");
-                // The ORDER BY is already in sqlStr, so it also ends up in the count query; it
-                // does not change the count.
                 using (OracleDataReader rd = OracleHelper.ExecuteReader("select count(*) as count " + sqlStr, OracleHelper.Connection, parms))
                 {
                     while (rd.Read())
@@ -52,6 +49,8 @@ namespace Dao
                         recordcount = rdw.GetInt("count");
                     }
                 }
+                // The ORDER BY goes to the page query only: Oracle rejects it beside count(*).
+                sqlStr.Append(" order by POOL_ID DESC");
 
                 // The scalar subquery is aliased BLACKPOOL_ID, so on this path
                 // GwBlackPool.BlackPoolID holds the number of mobiles in the pool, not an id.
@@ -245,8 +244,8 @@ namespace Dao
 
         /// <summary>
         /// Bulk import followed by one change event at dtime. The bulk copy commits on its own, so
-        /// if the event insert fails afterwards the rows stay and 0 is returned. All errors are
-        /// swallowed and 0 is returned.
+        /// if the event insert fails afterwards the rows stay. Every error is logged and thrown
+        /// again.
         /// </summary>
         public int Import( System.Data.DataTable dt,DateTime dtime)//公用的导入
         {
@@ -272,8 +271,10 @@ namespace Dao
                         num = dt.Rows.Count;
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    LogHelper.Error(e);
+                    throw;
                 }
                 finally
                 {
@@ -309,8 +310,10 @@ namespace Dao
                         num = dt.Rows.Count;
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    LogHelper.Error(e);
+                    throw;
                 }
                 finally
                 {

@@ -224,7 +224,6 @@ namespace Dao
                 sql.Append("AND PAYLOG_ID=:PAYLOG_ID ");
                 parameterList.Add(new OracleParameter(":PAYLOG_ID", payLogID));
             }
-            sql.Append("ORDER BY CHARGE_ID DESC");
             using (OracleDataReader reader = OracleHelper.ExecuteReader("SELECT count(*) as count" + sql, OracleHelper.Connection,parameterList.ToArray()))
             {
                 while (reader.Read())
@@ -232,6 +231,7 @@ namespace Dao
                     recordCount = ReadCount(reader);
                 }
             }
+            sql.Append("ORDER BY CHARGE_ID DESC");
             using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql).ToString(),
                 OracleHelper.Connection, parameterList.ToArray())
                 )
@@ -250,7 +250,8 @@ namespace Dao
 
         /// <summary>
         /// spid is a comma-separated list, and each entry gets its own bind variable. For "'A',
-        /// 'B'" this gives SP_ID in (:SP_ID0,:SP_ID1) bound to A and B.
+        /// 'B'" this gives SP_ID in (:SP_ID0,:SP_ID1) bound to A and B. A payLogID that is not a
+        /// number above 0 means any pay log.
         /// </summary>
         public List<GwChargeLog> CLientChargeLogList(string spid, string payLogID,out int recordCount, int pageSize, int pageIndex)
         {
@@ -268,8 +269,11 @@ namespace Dao
                 // give the same values.
                 spParameters.Add(new OracleParameter(name, spIDs[i].Trim().Trim('\'')));
             }
+            bool byPayLog = TypeConvert.ToInt32(payLogID) > 0;
+            if (byPayLog)
+                spParameters.Add(new OracleParameter(":PAYLOG_ID", payLogID));
             OracleParameter[] parameterList = spParameters.ToArray();
-            string sql = string.Format("  FROM GW_CHARGE_LOG WHERE SP_ID in ({0})", string.Join(",", spNames)) + string.Format("ORDER BY CHARGE_ID DESC");
+            string sql = string.Format("  FROM GW_CHARGE_LOG WHERE SP_ID in ({0})", string.Join(",", spNames)) + (byPayLog ? " AND PAYLOG_ID=:PAYLOG_ID " : " ");
             using (OracleDataReader reader = OracleHelper.ExecuteReader("SELECT count(*) as count" + sql, OracleHelper.Connection, parameterList))
             {
                 while (reader.Read())
@@ -277,7 +281,7 @@ namespace Dao
                     recordCount = ReadCount(reader);
                 }
             }
-            using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql).ToString(),
+            using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql + "ORDER BY CHARGE_ID DESC").ToString(),
                 OracleHelper.Connection, parameterList))
             {
                 while (reader != null &&reader.Read())

@@ -42,7 +42,6 @@ namespace Dao
                 sql.Append(" and STATE=:STATE");
             }
 
-            sql.Append(" ORDER BY PAYLOG_ID DESC");
             // Counts first, because doOracleSql needs the total to build the page.
             using (OracleDataReader reader = OracleHelper.ExecuteReader("SELECT count(*) as count" + sql, OracleHelper.Connection, parameterList.ToArray()))
             {
@@ -51,6 +50,7 @@ namespace Dao
                     recordCount = ReadCount(reader);
                 }
             }
+            sql.Append(" ORDER BY PAYLOG_ID DESC");
             using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql).ToString(),
                 OracleHelper.Connection, parameterList.ToArray())
                 )

@@ -49,7 +49,6 @@ namespace Dao
                     pars[2].Value = LocalPort;
                     sb.Append(" and LOCAL_PORT=:LocalPort");
                 }
-                sb.Append(" order by OP_ID ASC");
                 // The count and the page query share the same WHERE text and parameters, so the
                 // total always matches the rows being paged.
                 using (OracleDataReader dr = OracleHelper.ExecuteReader("select count(*) as count " + sb.ToString(), OracleHelper.Connection, pars))
@@ -60,6 +59,7 @@ namespace Dao
                         recordcount = orw.GetInt("count", 0);
                     }
                 }
+                sb.Append(" order by OP_ID ASC");
                 // The total from the count query is passed in for the paging, so the count must
                 // run first.
                 using (OracleDataReader dr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString()).ToString(), OracleHelper.Connection, pars))
@@ -365,14 +365,14 @@ namespace Dao
                 sb.Append(" AND (OP_STATUS != :OP_STATUS OR OP_STATUS IS NULL)");
             }
 
-            sb.Append(" order BY OP_ID ASC");
-
             using (OracleDataReader dr = OracleHelper.ExecuteReader("SELECT count(*) as count" + sb.ToString(), OracleHelper.Connection, pars.ToArray()))
             {
                 // count(*) yields exactly one row, so the loop sets the total once.
                 while (dr.Read()) 
                      recordCount = ReadCount(dr);
             }
+
+            sb.Append(" order BY OP_ID ASC");
 
             using (OracleDataReader dr = OracleHelper.ExecuteReader(PubConstant.doOracleSql( pageIndex, pageSize, recordCount, "SELECT *" + sb.ToString()).ToString(), OracleHelper.Connection, pars.ToArray()))
             {
@@ -446,13 +446,13 @@ namespace Dao
                 sb.Append(" AND OP_STATUS = :OP_STATUS");
             }
 
-            sb.Append(" order BY OP_ID ASC");
-
             using (OracleDataReader dr = OracleHelper.ExecuteReader("SELECT count(*) as count" + sb.ToString(), OracleHelper.Connection, pars.ToArray()))
             {
                 while (dr.Read())
                     recordCount = ReadCount(dr);
             }
+
+            sb.Append(" order BY OP_ID ASC");
 
             using (OracleDataReader dr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT *" + sb.ToString()).ToString(), OracleHelper.Connection, pars.ToArray()))
             {

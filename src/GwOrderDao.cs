@@ -112,9 +112,9 @@ namespace Dao {
                     }
                 }
                 // The count and page queries share the same SQL body and parameter array, so a
-                // filter added to one applies to both. The ORDER BY is appended after doOracleSql
-                // has wrapped the paged SQL.
-                using (OracleDataReader sdr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString()) + " order by CREATE_TIME desc ", OracleHelper.Connection, oracleParameter)) {
+                // filter added to one applies to both. The ORDER BY goes inside the SQL that
+                // doOracleSql pages, so each page is cut from the sorted rows.
+                using (OracleDataReader sdr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString() + " order by CREATE_TIME desc ").ToString(), OracleHelper.Connection, oracleParameter)) {
                     while (sdr.Read()) {
                         GwOrder spDetail = new GwOrder();
                         if (ReadInfo(sdr, spDetail)) {

@@ -84,7 +84,7 @@ namespace Dao
                 // A separate array is built for the second command, since an ADO.NET parameter
                 // object can belong to only one command's parameter collection at a time.
                 OracleParameter[] listParams = hasName ? new OracleParameter[] { new OracleParameter(":NAME", "%" + name + "%") } : new OracleParameter[0];
-                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString()).ToString() + " order by path, sort ", OracleHelper.Connection, listParams))
+                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString() + " order by path, sort ").ToString(), OracleHelper.Connection, listParams))
                 {
                     while (reader.Read())
                     {
@@ -360,8 +360,8 @@ namespace Dao
                new OracleParameter(":ID", id)) > 0;
         }
         /// <summary>
-        /// Rewrites PATH on every descendant of id, but not on id itself, as path + "," + the row's
-        /// own PARENT_ID.
+        /// Rewrites PATH on every descendant of id, but not on id itself: the part of the row's PATH
+        /// before id becomes path.
         /// </summary>
         public bool UpdatePath(string id, string path)
         {
@@ -371,14 +371,13 @@ namespace Dao
                 return false;
             StringBuilder strSql = new StringBuilder();
             // Every level gets the same prefix. With path "0,3" and id 9, a child of 9 gets
-            // "0,3,9", and a grandchild under product 12 gets "0,3,12".
-            strSql.Append("UPDATE GW_PRODUCT SET PATH = :PATH||','||PARENT_ID ");
+            // "0,3,9", and a grandchild under product 12 gets "0,3,9,12".
+            strSql.Append("UPDATE GW_PRODUCT SET PATH = :PATH||SUBSTR(PATH, INSTR(PATH||',', ','||:ID||',')) ");
             strSql.Append(" WHERE ID IN ( ");
             strSql.Append(" SELECT ID FROM GW_PRODUCT START WITH ID = :ID  CONNECT BY PRIOR ID = PARENT_ID ");
             strSql.Append(" ) ");
             strSql.Append(" AND ID NOT IN (:ID) ");
-            // Three parameters for three placeholders, in the order they appear: :PATH, :ID in the
-            // subquery, :ID in NOT IN.
+            // :PATH, then :ID, bound by name wherever it appears.
             return OracleHelper.ExecuteSql(strSql.ToString(), OracleHelper.Connection, new OracleParameter(":PATH", path), new OracleParameter(":ID", id), new OracleParameter(":ID", id)) > 0;
         }
 

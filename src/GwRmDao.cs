@@ -119,9 +119,8 @@ namespace Dao
             // BETWEEN includes both ends, so reports stamped exactly at beginTime or endTime are
             // counted.
             strSql.Append(" and REPORT_TIME BETWEEN :BEGIN_TIME AND :END_TIME");
-            strSql.Append(" ORDER BY REPORT_TIME DESC");
 
-            // The count runs on the same clause as the row query, ORDER BY included, so
+            // The count runs on the same clause as the row query, less its ORDER BY, so
             // recordcount matches the rows read below.
             using (OracleDataReader hReader = OracleHelper.ExecuteReader("select count(*) as count " + strSql.ToString(), OracleHelper.Connection, parm))
             {
@@ -130,6 +129,7 @@ namespace Dao
                     recordcount = ReadCount(hReader);
                 }
             }
+            strSql.Append(" ORDER BY REPORT_TIME DESC");
             // Loads every matching row into memory with no paging, ready for the bulk copy.
             DataTable dt = OracleHelper.Execute("select * " + strSql.ToString(), OracleHelper.Connection, parm);
             int num = 0;
@@ -160,13 +160,15 @@ namespace Dao
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         copy.WriteToServer(dt);
-                        // Set only after WriteToServer returns, so a failed copy leaves num at 0;
-                        // the empty catch means the caller sees only that 0.
+                        // Set only after WriteToServer returns; a failed copy is logged and thrown
+                        // again.
                         num = dt.Rows.Count;
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    LogHelper.Error(e);
+                    throw;
                 }
                 finally
                 {
@@ -292,7 +294,6 @@ namespace Dao
                 parm[6].Value = DateTime.Parse(sDate + " " + endTime);
 
                 strSql.Append(" and REPORT_TIME BETWEEN :BEGIN_TIME AND :END_TIME");
-                strSql.Append(" ORDER BY REPORT_TIME DESC");
 
                 // The total count comes first because the paging SQL takes recordcount along with
                 // page index and size.
@@ -303,6 +304,7 @@ namespace Dao
                         recordcount = ReadCount(hReader);
                     }
                 }
+                strSql.Append(" ORDER BY REPORT_TIME DESC");
 
                 // The same parm array is bound again; the paging wrapper must keep every
                 // placeholder the count query used.

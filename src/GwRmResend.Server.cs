@@ -24,9 +24,9 @@ namespace Dao
             recordcount = 0;
             try
             {
-                // The same text serves the count and the page query. Ordering by REPORT_TIME DESC
-                // puts the newest records on the first page.
-                string strSql = " FROM GW_RM_RESEND ORDER BY REPORT_TIME DESC";
+                // The same text serves the count and the page query. Ordering the page query by
+                // REPORT_TIME DESC puts the newest records on the first page.
+                string strSql = " FROM GW_RM_RESEND";
                 using (OracleDataReader reader = OracleHelper.ExecuteReader("select count(*) as count " + strSql.ToString(), OracleHelper.Connection))
                 {
                     while (reader.Read())
@@ -34,7 +34,7 @@ namespace Dao
                 }
                 // recordcount must be read first because the paging helper takes it as an
                 // argument.
-                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString()).ToString(), OracleHelper.Connection))
+                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString() + " ORDER BY REPORT_TIME DESC").ToString(), OracleHelper.Connection))
                 {
                     GwRmResend st;
                     while (reader.Read())

@@ -151,15 +151,15 @@ namespace Dao
                     param[2].Value = "%" + clientid + "%";
                     sb.Append(" and CLIENT_ID like :ClientID");
                 }
-                // The ORDER BY is also sent to the count query; Oracle accepts it there, and the
-                // paging helper relies on the same clause for a stable page order.
-                sb.Append(" order by PATTERN_ID DESC");
                 //获取总条数
                 using (OracleDataReader Reader = OracleHelper.ExecuteReader("select count(*) as count " + sb.ToString(), OracleHelper.Connection, param))
                 {
                     while (Reader.Read())
                         recordCount = ReadCount(Reader);//取总条数
                 }
+                // The ORDER BY goes to the page query only, where it gives a stable page order;
+                // Oracle rejects it beside count(*).
+                sb.Append(" order by PATTERN_ID DESC");
                 //获取符合条件的结果列表
                 using (OracleDataReader Reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "select * " + sb.ToString()).ToString(), OracleHelper.Connection, param))
                 {

@@ -43,7 +43,6 @@ namespace Dao
                     sb.Append(" and mobile like '%'||:PHONE||'%'");
                 }
                
-                sb.Append(" order by Id DESC");
                 #endregion
                 //获取总条数
                 using (OracleDataReader Reader = OracleHelper.ExecuteReader("select count(*) as count " + sb.ToString(), OracleHelper.Connection, param))
@@ -52,6 +51,7 @@ namespace Dao
                         OracleReaderWrapper reader = new OracleReaderWrapper(Reader);
                         recordcount = reader.GetInt("count", 0);
                     }
+                sb.Append(" order by Id DESC");
                 //获取符合条件的结果列表
                 using (OracleDataReader Reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString()).ToString(), OracleHelper.Connection, param))
                 {

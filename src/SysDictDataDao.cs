@@ -84,7 +84,7 @@ namespace Dao
 
                 // The page query gets new parameter objects with the same names and values, rather
                 // than reusing the ones attached to the count command.
-                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString()).ToString() + " order by DICT_TYPE, DICT_SORT ", OracleHelper.Connection, paramList.Select(p => new OracleParameter(p.ParameterName, p.Value)).ToArray()))
+                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString() + " order by DICT_TYPE, DICT_SORT ").ToString(), OracleHelper.Connection, paramList.Select(p => new OracleParameter(p.ParameterName, p.Value)).ToArray()))
                 {
                     while (reader.Read())
                     {

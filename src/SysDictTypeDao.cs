@@ -74,7 +74,7 @@ namespace Dao
 
                 // Fresh parameter objects with the count query's names and values, rather than the
                 // ones already attached to it.
-                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString()).ToString() + " order by CREATE_TIME ", OracleHelper.Connection, paramList.Select(p => new OracleParameter(p.ParameterName, p.Value)).ToArray()))
+                using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + sb.ToString() + " order by CREATE_TIME ").ToString(), OracleHelper.Connection, paramList.Select(p => new OracleParameter(p.ParameterName, p.Value)).ToArray()))
                 {
                     while (reader.Read())
                     {

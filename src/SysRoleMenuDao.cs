@@ -75,7 +75,7 @@ namespace Dao
                 }
                 // Count and page share the same filter text and parameters, so recordcount matches
                 // the rows being paged.
-                using (OracleDataReader sdr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString()) + " order by ROLE_ID, MENU_ID ", OracleHelper.Connection, parameters))
+                using (OracleDataReader sdr = OracleHelper.ExecuteReader(PubConstant.doOracleSql(PageIndex, pageSize, recordcount, "select * " + strSql.ToString() + " order by ROLE_ID, MENU_ID ").ToString(), OracleHelper.Connection, parameters))
                 {
                     while (sdr.Read())
                     {
@@ -245,12 +245,13 @@ namespace Dao
             string deleteSql = " DELETE FROM SYS_ROLE_MENU WHERE ROLE_ID=:ROLE_ID ";
             OracleParameter[] deleteParams = { new OracleParameter(":ROLE_ID", roleId) };
             commandSql.Add(new KeyValuePair<string, OracleParameter[]>(deleteSql, deleteParams));
-            // The old permissions are removed in their own batch before the new list is even
-            // checked.
-            OracleHelper.ExecuteSqlTran(commandSql, OracleHelper.Connection);
 
-            // A null or empty array therefore leaves the role with no menus.
-            if (menuIDArray == null || menuIDArray.Length == 0) return;
+            // A null or empty array leaves the role with no menus: the delete runs alone.
+            if (menuIDArray == null || menuIDArray.Length == 0)
+            {
+                OracleHelper.ExecuteSqlTran(commandSql, OracleHelper.Connection);
+                return;
+            }
             //插入当前页权限
             string insertSql = "INSERT INTO SYS_ROLE_MENU(ROLE_ID, MENU_ID) VALUES(:ROLE_ID,:MENU_ID)";
             foreach (string menuID in menuIDArray)
@@ -258,9 +259,8 @@ namespace Dao
                 OracleParameter[] parameters = { new OracleParameter(":ROLE_ID", roleId), new OracleParameter(":MENU_ID", menuID) };
                 commandSql.Add(new KeyValuePair<string, OracleParameter[]>(insertSql, parameters));
             }
-            // commandSql is not cleared, so this batch repeats the delete ahead of the inserts. A
-            // repeated menu id in the array inserts a duplicate pair or fails if the table forbids
-            // it.
+            // The delete and the inserts go in one transaction, so a failing insert (a repeated
+            // menu id, which the table forbids) leaves the old permissions in place.
             OracleHelper.ExecuteSqlTran(commandSql, OracleHelper.Connection);
         }
         #endregion

@@ -18,7 +18,7 @@ if ! mariadb-admin --socket=$SOCK -uroot ping >/dev/null 2>&1; then
     fi
     setsid mariadbd --user=root --datadir="$DATA/data" --socket=$SOCK --port=$PORT --bind-address=127.0.0.1 \
         --pid-file="$DATA/mariadb.pid" --log-error="$DATA/error.log" $OPTS \
-        --sql-mode=ORACLE,EMPTY_STRING_IS_NULL,STRICT_ALL_TABLES \
+        --sql-mode=ORACLE,EMPTY_STRING_IS_NULL,STRICT_ALL_TABLES,ONLY_FULL_GROUP_BY \
         --character-set-server=utf8mb4 --collation-server=utf8mb4_bin --skip-character-set-client-handshake \
         </dev/null >/dev/null 2>&1 &
     for i in $(seq 60); do

@@ -94,10 +94,10 @@ namespace Dao.Tests
             DateTime t = new DateTime(2024, 1, 2, 3, 4, 5);
             Assert.Equal(2, dao.Import(Numbers(a, "13800000001", "13800000002"), t));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM GW_EVENT_LOG WHERE EVENT_TIME=:T", new OracleParameter(":T", t)));
-            // A row that can't be written undoes the rows before it and the import reports 0.
+            // A row that can't be written undoes the rows before it and the import throws.
             DataTable bad = Numbers(b, "13700000001", "13700000002");
             bad.Rows[1]["MODIFY_TIME"] = new object();
-            Assert.Equal(0, dao.Import(bad, t));
+            Assert.ThrowsAny<Exception>(() => dao.Import(bad, t));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM GW_BLACKPOOL_MOBILE WHERE BLACKPOOL_ID=:P", new OracleParameter(":P", b)));
             Assert.Equal(1, dao.Import(Numbers(b, "13900000001")));
             Assert.Equal(1, Events());

@@ -81,6 +81,8 @@ namespace Dao.Tests
             Assert.Equal(new[] { d, b, a }, dao.CLientChargeLogList("'SP1', 'SP3'", "", out count, 10, 1).Select(x => x.ChargeID));
             Assert.Equal(new[] { b, a }, dao.CLientChargeLogList("SP1,SP2,SP3", "", out count, 2, 2).Select(x => x.ChargeID));
             Assert.Equal(4, count);
+            Assert.Equal(new[] { b }, dao.CLientChargeLogList("SP1,SP2", "6", out count, 10, 1).Select(x => x.ChargeID));
+            Assert.Equal(1, count);
             Assert.Empty(dao.CLientChargeLogList(null, "", out count, 10, 1));
         }
     }

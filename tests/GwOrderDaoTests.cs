@@ -106,7 +106,7 @@ namespace Dao.Tests
 
             List<GwOrder> page = dao.LoadInfoList("", "", "", 2, from, to, 2, 2, "", out count);
             Assert.Equal(3, count);
-            Assert.Single(page);
+            Assert.Equal("O1", page.Single().OrderId);
 
             Assert.Equal(new[] { "O2", "O1", "O4" }, dao.List(null, null, null, 0).Select(x => x.OrderId));
             Assert.Equal("O3", dao.List(null, null, null, 1).Single().OrderId);

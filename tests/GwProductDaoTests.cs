@@ -13,9 +13,9 @@ namespace Dao.Tests
 
         public GwProductDaoTests() => Db.Clear("GW_PRODUCT", "GW_SP");
 
-        private static GwProduct Product(string id, string name, int classes, string parent = "0", int sort = 1, int isDefault = 0, int isEnable = 1) => new GwProduct
+        private static GwProduct Product(string id, string name, int classes, string parent = "0", int sort = 1, int isDefault = 0, int isEnable = 1, string path = null) => new GwProduct
         {
-            Id = id, Name = name, Icon = "i.png", Instructions = "how", Classes = classes, ParentId = parent, Path = "0," + parent, IsDefault = isDefault,
+            Id = id, Name = name, Icon = "i.png", Instructions = "how", Classes = classes, ParentId = parent, Path = path ?? "0," + parent, IsDefault = isDefault,
             IsEnable = isEnable, Sort = sort, RouterType = 2, CmOpId = 11, CuOpId = 12, CtOpId = 13, CmGroupid = 21, CuGroupid = 22, CtGroupid = 23,
             CmExtParams = "cm", CuExtParams = "cu", CtExtParams = "ct", Price = 5, GivingNum = 9, Remark = "r", CreateTime = T, Creator = "admin"
         };
@@ -58,7 +58,7 @@ namespace Dao.Tests
             Assert.Equal(new[] { "P2", "P1" }, dao.LoadInfoList(1, null, 10, 1, out count).Select(x => x.Id));
             Assert.Equal("P2", dao.LoadInfoList(-1, "bulk", 10, 1, out count).Single().Id);
             Assert.Equal(1, count);
-            Assert.Single(dao.LoadInfoList(-1, "", 3, 2, out count));
+            Assert.Equal("P1", dao.LoadInfoList(-1, "", 1, 2, out count).Single().Id);
 
             Assert.Equal(new[] { "P2", "P1" }, dao.GwProductList(1, "SMS").Select(x => x.Id));
             Assert.Equal("P4", dao.GwProductList(-1, null).Single().Id);
@@ -77,12 +77,12 @@ namespace Dao.Tests
             dao.Add(Product("P9", "Root", 1, parent: "0"));
             dao.Add(Product("C1", "Child", 1, parent: "P9"));
             dao.Add(Product("C2", "Child two", 1, parent: "P9"));
-            dao.Add(Product("G1", "Grandchild", 1, parent: "C1"));
+            dao.Add(Product("G1", "Grandchild", 1, parent: "C1", path: "0,0,P9,C1"));
             dao.Add(Product("X1", "Other", 1, parent: "P8"));
             Db.Run("INSERT INTO GW_SP (SP_ID, PRODUCT_ID) VALUES (:SP, :P)", new OracleParameter(":SP", "SP1"), new OracleParameter(":P", "C1"));
 
             Assert.True(dao.UpdatePath("P9", "0,3"));
-            Assert.Equal(new[] { "0,3,C1", "0,3,P9", "0,3,P9", "0,0", "0,P8" }, new[] { "G1", "C1", "C2", "P9", "X1" }.Select(id => dao.Get(id).Path));
+            Assert.Equal(new[] { "0,3,P9,C1", "0,3,P9", "0,3,P9", "0,0", "0,P8" }, new[] { "G1", "C1", "C2", "P9", "X1" }.Select(id => dao.Get(id).Path));
             Assert.False(dao.UpdatePath("G1", "0,1"));
 
             Assert.Equal(2, dao.GwProductUseCount("P9"));

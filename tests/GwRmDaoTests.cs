@@ -74,6 +74,17 @@ namespace Dao.Tests
             DataRow r = OracleHelper.Execute("SELECT * FROM GW_RM_RESEND WHERE AP_MID=:MID", OracleHelper.Connection, new OracleParameter(":MID", "r2")).Rows[0];
             Assert.Equal("UNDELIV|or2|C1|2403071001|x", string.Join("|", r["STAT"], r["OP_MID"], r["CLIENT_ID"], r["DONE_TIME"], r["EXT_MSG"]));
             Assert.Equal(D.AddMinutes(1), r["REPORT_TIME"]);
+
+            // A copy that fails (here, no server at the prepare connection) is thrown, not taken for 0.
+            Environment.SetEnvironmentVariable("GW_DB_PREPARE_CONNECTION", "Data Source=127.0.0.1;Port=1;Database=gw;User Id=gw;Password=gw");
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => dao.loadGwRmPushList(Day, "09:00:00", "11:00:00", "1", "", "", "", "", out count));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GW_DB_PREPARE_CONNECTION", null);
+            }
         }
 
         [Fact]

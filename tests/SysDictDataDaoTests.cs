@@ -55,23 +55,18 @@ namespace Dao.Tests
         {
             dao.Add(Entry("a1", "sex", "1", "male", 1));
             dao.Add(Entry("a2", "sex", "2", "female", 2));
-            dao.Add(Entry("b1", "yesno", "1", "yes", 1));
+            dao.Add(Entry("a0", "yesno", "1", "yes", 1));
 
             int count;
             Assert.Equal(new[] { "a1", "a2" }, Ids(dao.LoadInfoList("male", "", 10, 1, out count)));
             Assert.Equal(2, count);
-            Assert.Equal(new[] { "b1" }, Ids(dao.LoadInfoList("", "yesno", 10, 1, out count)));
-            Assert.Equal(new[] { "b1" }, Ids(dao.LoadInfoList("e", "yesno", 10, 1, out count)));
+            Assert.Equal(new[] { "a0" }, Ids(dao.LoadInfoList("", "yesno", 10, 1, out count)));
+            Assert.Equal(new[] { "a0" }, Ids(dao.LoadInfoList("e", "yesno", 10, 1, out count)));
 
-            List<SysDictData> all = new List<SysDictData>();
-            for (int page = 1; page <= 2; page++)
-            {
-                List<SysDictData> rows = dao.LoadInfoList(null, null, 2, page, out count);
-                Assert.Equal(3, count);
-                Assert.Equal(page == 1 ? 2 : 1, rows.Count);
-                all.AddRange(rows);
-            }
-            Assert.Equal(new[] { "a1", "a2", "b1" }, Ids(all));
+            // Pages are cut from the rows sorted by type: "yesno" comes last.
+            Assert.Equal(new[] { "a1", "a2" }, Ids(dao.LoadInfoList(null, null, 2, 1, out count)));
+            Assert.Equal(3, count);
+            Assert.Equal(new[] { "a0" }, Ids(dao.LoadInfoList(null, null, 2, 2, out count)));
         }
 
         [Fact]

@@ -58,16 +58,14 @@ namespace Dao.Tests
         {
             dao.Add(Type("t1", "sex", "Sex", 1));
             dao.Add(Type("t2", "yesno", "Yes or no", 2));
-            dao.Add(Type("t3", "state", "State", 3));
+            dao.Add(Type("t3", "state", "State", 0));
 
             int count;
             Assert.Equal(new[] { "t2" }, Ids(dao.LoadInfoList("or n", 10, 1, out count)));
             Assert.Equal(1, count);
-            List<string> page1 = Ids(dao.LoadInfoList("", 2, 1, out count));
+            Assert.Equal(new[] { "t3", "t1" }, Ids(dao.LoadInfoList("", 2, 1, out count)));
             Assert.Equal(3, count);
-            List<string> page2 = Ids(dao.LoadInfoList("", 2, 2, out count));
-            Assert.Equal(2, page1.Count);
-            Assert.Equal(new[] { "t1", "t2", "t3" }, page1.Concat(page2).OrderBy(x => x));
+            Assert.Equal(new[] { "t2" }, Ids(dao.LoadInfoList("", 2, 2, out count)));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Model;
@@ -71,6 +72,9 @@ namespace Dao.Tests
             dao.Add(new SysRoleMenu { RoleId = "admin", MenuId = 1 });
 
             dao.UpdatePermission("ops", new[] { "2", "5" });
+            Assert.Equal(new[] { "admin:1", "ops:2", "ops:5" }, Pairs(dao.getAllList(new SysRoleMenu { MenuId = -1 })));
+            // A failing insert leaves the role's menus as they were.
+            Assert.ThrowsAny<Exception>(() => dao.UpdatePermission("ops", new[] { "3", "3" }));
             Assert.Equal(new[] { "admin:1", "ops:2", "ops:5" }, Pairs(dao.getAllList(new SysRoleMenu { MenuId = -1 })));
 
             dao.UpdatePermission("ops", null);
