@@ -76,8 +76,8 @@ namespace Dao
         }
 
         /// <summary>
-        /// Missing columns or NULL values fall back to 0 or an empty string through the wrapper. It
-        /// always returns true, so every row read is kept.
+        /// Missing columns or NULL values fall back to 0, an empty string or the minimum date through
+        /// the wrapper. It always returns true, so every row read is kept.
         /// </summary>
         private bool ReadInfo(OracleDataReader reader, GwDiverter diverter)
         {
@@ -85,6 +85,7 @@ namespace Dao
             diverter.DiverterID = readerW.GetInt("DIVERTER_ID",0);
             diverter.DiverterName = readerW.GetString("DIVERTER_NAME",string.Empty);
             diverter.Content = readerW.GetString("CONTENT","");
+            diverter.CreateTime = readerW.GetDateTime("CREATE_TIME");
             return true;
         }
         /// <summary>

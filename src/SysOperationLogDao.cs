@@ -87,7 +87,7 @@ namespace Dao
             o.CreateTime = dr.GetDateTime("CREATE_TIME");
             o.IP = dr.GetString("IP", "0.0.0.0");
             o.MenuID = dr.GetInt("MENU_ID", 0);
-             o.MenuID = dr.GetInt("REF_ID", 0);
+            o.RefID = dr.GetInt("REF_ID", 0);
             return true;
         }
         /// <summary>

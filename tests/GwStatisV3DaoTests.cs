@@ -34,11 +34,11 @@ namespace Dao.Tests
             Row(Day.AddDays(30), 1, 1, "SP2", "C2", 500, 0);
 
             DataTable t = dao.Query("C1");
-            Assert.Equal(29, t.Rows.Count);
-            Assert.Equal(Day.AddDays(2), Convert.ToDateTime(t.Rows[0]["STATIS_TIME"]));
-            Assert.Equal(Day.AddDays(30), Convert.ToDateTime(t.Rows[28]["STATIS_TIME"]));
-            Assert.Equal(130, Convert.ToInt32(t.Rows[28]["AP_STATUS0"]));
-            Assert.Equal(140, Convert.ToInt32(t.Rows[28]["AP_STATUS5"]));
+            Assert.Equal(30, t.Rows.Count);
+            Assert.Equal(Day.AddDays(1), Convert.ToDateTime(t.Rows[0]["STATIS_TIME"]));
+            Assert.Equal(Day.AddDays(30), Convert.ToDateTime(t.Rows[29]["STATIS_TIME"]));
+            Assert.Equal(130, Convert.ToInt32(t.Rows[29]["AP_STATUS0"]));
+            Assert.Equal(140, Convert.ToInt32(t.Rows[29]["AP_STATUS5"]));
         }
 
         [Fact]

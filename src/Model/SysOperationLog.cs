@@ -18,5 +18,6 @@ namespace Model
         public DateTime CreateTime { get; set; }
         public string IP { get; set; }
         public int MenuID { get; set; }
+        public int RefID { get; set; }
     }
 }
