@@ -273,7 +273,7 @@ namespace Dao
             if (byPayLog)
                 spParameters.Add(new OracleParameter(":PAYLOG_ID", payLogID));
             OracleParameter[] parameterList = spParameters.ToArray();
-            string sql = string.Format("  FROM GW_CHARGE_LOG WHERE SP_ID in ({0})", string.Join(",", spNames)) + (byPayLog ? " AND PAYLOG_ID=:PAYLOG_ID " : " ");
+            string sql = string.Format("  FROM GW_CHARGE_LOG WHERE SP_ID in ({0})", string.Join(",", spNames)) + (byPayLog ? " AND PAYLOG_ID=:PAYLOG_ID" : "");
             using (OracleDataReader reader = OracleHelper.ExecuteReader("SELECT count(*) as count" + sql, OracleHelper.Connection, parameterList))
             {
                 while (reader.Read())
@@ -281,7 +281,7 @@ namespace Dao
                     recordCount = ReadCount(reader);
                 }
             }
-            using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql + "ORDER BY CHARGE_ID DESC").ToString(),
+            using (OracleDataReader reader = OracleHelper.ExecuteReader(PubConstant.doOracleSql(pageIndex, pageSize, recordCount, "SELECT * " + sql + " ORDER BY CHARGE_ID DESC").ToString(),
                 OracleHelper.Connection, parameterList))
             {
                 while (reader != null &&reader.Read())
